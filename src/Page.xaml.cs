@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 
@@ -416,7 +414,8 @@ namespace puzzle
         private void hbtn_Click(object sender, RoutedEventArgs e)
         {
             helpc.IsOpen = false;
-            mmove.IsMuted = false;
+            mflag = 1;
+            mutebtn_MouseLeftButtonDown(null, null);
             newgame();
         }
 
