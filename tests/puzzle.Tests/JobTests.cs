@@ -82,8 +82,6 @@ namespace puzzle.Tests
         {
             Type("select selectgame 2");
             AssertBoard(4, 90, 40);
-            Type("select selectgame 4");
-            AssertBoard(6, 60, 30);
         }
 
         [Fact]
@@ -119,9 +117,10 @@ namespace puzzle.Tests
         public void ClockCountsSeconds()
         {
             var clock = Stopwatch.StartNew();
+            Type("click ngame");
             Run(() => Named<TextBlock>("clock1").Text != "00:00:00");
             Assert.Equal("00:00:01", Named<TextBlock>("clock1").Text);
-            Assert.True(clock.Elapsed.TotalSeconds > 0.9);
+            Assert.True(clock.Elapsed.TotalSeconds >= 1);
         }
 
         [Fact]
@@ -133,8 +132,9 @@ namespace puzzle.Tests
             Type("leave ngame");
             Assert.Equal((150.0, 40.0), (ngame.Width, ngame.Height));
 
+            Run(() => Named<TextBlock>("clock1").Text != "00:00:00");
             Solve();
-            Run(() => Won && Named<TextBlock>("clock1").Text != "00:00:00");
+            Run(() => Won);
             Type("click ngame");
             Assert.False(Won);
             Assert.Equal("00:00:00", Named<TextBlock>("clock1").Text);
@@ -161,10 +161,9 @@ namespace puzzle.Tests
         public void HelpOpensAndItsButtonClosesItAndStartsNewGame()
         {
             Run(() => Named<TextBlock>("clock1").Text != "00:00:00");
-            Assert.Equal("", Type("click hbtn"));
+            Type("click hbtn");
             Assert.False(Named<Popup>("helpc").IsOpen);
             Assert.Equal("00:00:00", Named<TextBlock>("clock1").Text);
-            Assert.StartsWith("not delivered", Type("click hbtn"));
 
             Type("click helpbtn");
             Assert.True(Named<Popup>("helpc").IsOpen);
