@@ -21,7 +21,8 @@ public static class Program
                 string action = line;
                 Deployment.Current.Dispatcher.BeginInvoke(() => Console.Write(Deliver(app, action)));
             }
-            Deployment.Current.Dispatcher.BeginInvoke(() => ended = true);
+            // Ends once what the last actions queue in turn, such as an error report, has run.
+            Deployment.Current.Dispatcher.BeginInvoke(() => Deployment.Current.Dispatcher.BeginInvoke(() => ended = true));
         });
         input.IsBackground = true;
         input.Start();

@@ -56,17 +56,18 @@ namespace puzzle.Tests
 
         /// <summary>
         /// On 2 x 2 the empty cell only goes round, so sliding it one way passes every order a
-        /// shuffle can give, the solved one too.
+        /// shuffle can give, the solved one too, within 12 slides.
         /// </summary>
         void Solve()
         {
+            int slides = 0;
             do
             {
                 var tiles = Tiles.ToDictionary(t => Cell(t, 180));
                 int empty = Array.FindIndex(Ring, c => !tiles.ContainsKey(c));
                 Type("click " + tiles[Ring[(empty + 1) % 4]].Content);
             }
-            while (!Tiles.All(t => Cell(t, 180) == Ring[new[] { 0, 1, 3 }[int.Parse((string)t.Content) - 1]]));
+            while (++slides < 12 && !Tiles.All(t => Cell(t, 180) == Ring[new[] { 0, 1, 3 }[int.Parse((string)t.Content) - 1]]));
         }
 
         [Fact]
