@@ -136,6 +136,7 @@ namespace puzzle.Tests
             Run(() => Named<TextBlock>("clock1").Text != "00:00:00");
             Solve();
             Run(() => Won);
+            Assert.True(Won);
             Type("click ngame");
             Assert.False(Won);
             Assert.Equal("00:00:00", Named<TextBlock>("clock1").Text);
