@@ -53,9 +53,9 @@ namespace puzzle
             try
             {
                 String errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-                // Double quotes and line breaks would end or break the JavaScript string literal,
-                // so they are swapped for single quotes and \n escapes.
-                errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n"); System.Windows.Browser.HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight 2 Application " + errorMsg + "\");");
+                // Backslashes, double quotes and line breaks would end or break the JavaScript string
+                // literal, so backslashes are doubled, quotes made single and line breaks \n escapes.
+                errorMsg = errorMsg.Replace(@"\", @"\\").Replace('"', '\'').Replace("\r\n", @"\n").Replace("\n", @"\n").Replace("\r", @"\n"); System.Windows.Browser.HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight 2 Application " + errorMsg + "\");");
             }
             catch (Exception)
             {
