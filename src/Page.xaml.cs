@@ -204,7 +204,7 @@ namespace puzzle
         {
 
             wonmsg.Visibility = Visibility.Collapsed;
-            curtime = new TimeSpan(0, 0, 0);
+            curtime = TimeSpan.Zero;
             clock1.Text = string.Format("{0:00}:{1:00}:{2:00}", curtime.Hours, curtime.Minutes, curtime.Seconds);
             clk.Start();
             clk.Start();
@@ -356,7 +356,7 @@ namespace puzzle
                 // off.
                 if (mmove.CurrentState == System.Windows.Media.MediaElementState.Paused)
                 {
-                    mmove.Position = TimeSpan.FromTicks(0);
+                    mmove.Position = TimeSpan.Zero;
                     mmove.Play();
                 }
             }
